@@ -15,10 +15,10 @@ namespace CommonLibrary
                     CommonApi.WriteTxtLog(logName, logContent);
                     break;
                 case CommonApi.LogType.XML:
-                    CommonApi.WriteXmlLog();
+                    CommonApi.WriteXmlLog(logName, logContent);
                     break;
                 case CommonApi.LogType.HTML:
-                    CommonApi.WriteHtmlLog();
+                    CommonApi.WriteHtmlLog(logName, logContent);
                     break;
             }
         }
