@@ -19,7 +19,7 @@ static int same_name(const char *s, size_t len, const char *name)
 static int is_section(const char *line, const char *section)
 {
     const char *end = strchr(line, ']');
-    return line[0] == '[' && end && same_name(line + 1, end - line - 1, section);
+    return end && same_name(line + 1, end - line - 1, section);
 }
 
 /* The value of a "key=value" line whose key is key, else NULL. */
