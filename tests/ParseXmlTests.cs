@@ -60,8 +60,9 @@ namespace Tests
             Add("A1", "first");
             store.SaveAttributes("A1", "isEnd", "1");
             store.SaveAttributes("A1", "note", "new");
-            Assert.Equal("1", Record(0).GetAttribute("isEnd"));
-            Assert.Equal("new", Record(0).GetAttribute("note"));
+            XmlElement record = Record(0);
+            Assert.Equal("1", record.GetAttribute("isEnd"));
+            Assert.Equal("new", record.GetAttribute("note"));
         }
 
         [Fact]
@@ -69,9 +70,10 @@ namespace Tests
         {
             Add("A1", "first");
             store.SaveInnerText("A1", "delivered");
-            Assert.Equal(1, Record(0).ChildNodes.Count);
-            Assert.IsType<XmlCDataSection>(Record(0).FirstChild);
-            Assert.Equal("delivered", Record(0).InnerText);
+            XmlElement record = Record(0);
+            Assert.Equal(1, record.ChildNodes.Count);
+            Assert.IsType<XmlCDataSection>(record.FirstChild);
+            Assert.Equal("delivered", record.InnerText);
         }
 
         [Fact]
