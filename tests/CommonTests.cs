@@ -94,12 +94,16 @@ namespace Tests
             JSONArray list = new JSONArray();
             list[0] = "A1";
             list[1] = new JSONObject();
+            list[2] = "a\"b";
+            list[3] = 2.5;
             JSONObject json = new JSONObject();
             json["count"] = "1";
             json["list"] = list;
             json["gone"] = "x";
             json["gone"] = null;
-            Assert.Equal("{\"count\":\"1\",\"list\":[\"A1\",{}]}", json.ToString());
+            json["note"] = "say \"hi\"\\\n";
+            json["page"] = 3;
+            Assert.Equal("{\"count\":\"1\",\"list\":[\"A1\",{},\"a\\\"b\",\"2.5\"],\"note\":\"say \\\"hi\\\"\\\\\\u000a\",\"page\":\"3\"}", json.ToString());
         }
     }
 }

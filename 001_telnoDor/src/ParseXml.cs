@@ -161,6 +161,7 @@ namespace telnoDor
 		public void SaveAttributes(XmlNode node,string attName,string attValue)
 		{
 			node.Attributes[attName].Value=attValue;
+			xmlDocStruct.Save(strXmlPath);
 		}
 		/// <summary>
 		/// 根据快递单号保存XmlNode的属性

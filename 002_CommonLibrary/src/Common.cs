@@ -57,7 +57,11 @@ namespace CommonLibrary
             object val = HttpContext.Current.Request.QueryString[paramName];
             if (val != null)
             {
-                return Convert.ToInt32(val);
+                int result;
+                if (int.TryParse(Convert.ToString(val), out result))
+                {
+                    return result;
+                }
             }
             return 0;
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 namespace CommonLibrary
@@ -45,11 +46,11 @@ namespace CommonLibrary
                 }
                 else if (_list[i] is string)
                 {
-                    builder.Append(string.Format("\"{0}\",", _list[i]));
+                    builder.Append(string.Format("\"{0}\",", JSONObject.Escape((string)_list[i])));
                 }
                 else
                 {
-                    builder.Append(string.Format("\"{0}\",", ""));
+                    builder.Append(string.Format("\"{0}\",", JSONObject.Escape(Convert.ToString(_list[i], CultureInfo.InvariantCulture))));
                 }
             }
             if (builder.Length > 1)

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 namespace CommonLibrary
@@ -45,19 +47,19 @@ namespace CommonLibrary
             {
                 if (v.Value is JSONObject)
                 {
-                    builder.Append(string.Format("\"{0}\":{1},", v.Key, ((JSONObject)v.Value).ToString()));
+                    builder.Append(string.Format("\"{0}\":{1},", Escape(v.Key), ((JSONObject)v.Value).ToString()));
                 }
                 else if (v.Value is JSONArray)
                 {
-                    builder.Append(string.Format("\"{0}\":{1},", v.Key, ((JSONArray)v.Value).ToString()));
+                    builder.Append(string.Format("\"{0}\":{1},", Escape(v.Key), ((JSONArray)v.Value).ToString()));
                 }
                 else if (v.Value is string)
                 {
-                    builder.Append(string.Format("\"{0}\":\"{1}\",", v.Key, v.Value));    
+                    builder.Append(string.Format("\"{0}\":\"{1}\",", Escape(v.Key), Escape((string)v.Value)));    
                 }
                 else
                 {
-                    builder.Append(string.Format("\"{0}\":\"{1}\",", v.Key,""));  
+                    builder.Append(string.Format("\"{0}\":\"{1}\",", Escape(v.Key), Escape(Convert.ToString(v.Value, CultureInfo.InvariantCulture))));  
                 }
             }
             if (builder.Length > 1)
@@ -65,6 +67,29 @@ namespace CommonLibrary
                 builder.Remove(builder.Length - 1, 1);
             }
             builder.Append("}");
+            return builder.ToString();
+        }
+        /// <summary>
+        /// Escapes a string for the inside of a JSON string literal.
+        /// </summary>
+        internal static string Escape(string s)
+        {
+            StringBuilder builder = new StringBuilder(s.Length);
+            foreach (char c in s)
+            {
+                if (c == '"' || c == '\\')
+                {
+                    builder.Append('\\').Append(c);
+                }
+                else if (c < ' ')
+                {
+                    builder.Append("\\u").Append(((int)c).ToString("x4"));
+                }
+                else
+                {
+                    builder.Append(c);
+                }
+            }
             return builder.ToString();
         }
         private Dictionary<string, object> _dict = new Dictionary<string, object>();        
