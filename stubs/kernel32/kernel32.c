@@ -1,6 +1,6 @@
 /* Stands in for Windows' kernel32 under Mono on Linux: only the three INI calls that
    CommonLibrary's CommonApi imports, working on the INI file that the caller names.
-   Built into libkernel32.so by 002_CommonLibrary/CommonLibrary.csproj. */
+   Built into libkernel32.so by CommonLibrary/CommonLibrary.csproj. */
 #include <ctype.h>
 #include <stdio.h>
 #include <stdlib.h>
