@@ -45,20 +45,20 @@ namespace CommonLibrary
         }
         public static string GetUrlParamValue(string paramName)
         {
-            object val = HttpContext.Current.Request.QueryString[paramName];
+            string val = HttpContext.Current.Request.QueryString[paramName];
             if (val != null)
             {
-                return Convert.ToString(val).Trim();
+                return val.Trim();
             }
             return "";
         }
         public static int GetUrlParamValue2(string paramName)
         {
-            object val = HttpContext.Current.Request.QueryString[paramName];
+            string val = HttpContext.Current.Request.QueryString[paramName];
             if (val != null)
             {
                 int result;
-                if (int.TryParse(Convert.ToString(val), out result))
+                if (int.TryParse(val, out result))
                 {
                     return result;
                 }
