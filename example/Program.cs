@@ -7,7 +7,7 @@ using telnoDor;
 namespace Example
 {
     /// <summary>
-    /// Calls each job of the two libraries once: mono Example.exe FOLDER [QUERY]
+    /// Calls each operation of the two libraries once: mono Example.exe FOLDER [QUERY]
     /// </summary>
     public static class Program
     {
